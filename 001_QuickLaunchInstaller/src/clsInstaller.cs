@@ -65,8 +65,8 @@ namespace QuickLaunchInstaller
 				System.Diagnostics.Process proc = new System.Diagnostics.Process();
 
 				// The registry Location value is used as a prefix with no separator added, so it
-				// must end with a backslash; the quotes keep a path with spaces as one file name.
-				proc.StartInfo.FileName = "\""+sWssLocation+"bin\\stsadm.exe\"";
+				// must end with a backslash; FileName is one file name, spaces included, without quotes.
+				proc.StartInfo.FileName = sWssLocation+"bin\\stsadm.exe";
 				WriteToLog("StartInfo.FileName = "+proc.StartInfo.FileName);
 
 				if(sAction=="INSTALL")
@@ -96,7 +96,7 @@ namespace QuickLaunchInstaller
 		{
 			WriteToLog("CreateLicenseFiles Start");
 
-			// 1. Create empty license file to "12/WebPartResources/Lorlevo.Quick.Launch/1.0.0.0__b53260305f33423e/license.lcn"
+			// 1. Create empty license file to "12/WebPartResources/Lorlevo.QuickLaunch/1.0.0.0__b53260305f33423e/license.lcn"
 			
 			StreamWriter sw = null;
 			
@@ -112,7 +112,7 @@ namespace QuickLaunchInstaller
 			}
 			// WebPartResources is likewise used as a prefix, and the folder must already exist,
 			// since StreamWriter does not create missing directories.
-			sLicFile += "Lorlevo.Quick.Launch\\1.0.0.0__b53260305f33423e\\license.lcn";
+			sLicFile += "Lorlevo.QuickLaunch\\1.0.0.0__b53260305f33423e\\license.lcn";
 
 			if(!File.Exists(sLicFile))
 			{

@@ -359,7 +359,7 @@ namespace Lorlevo.SPS2003.WebParts
                         }
                     }
                 </script>";
-				Page.RegisterClientScriptBlock("QuickLaunch", jsBlock);
+				Page.RegisterClientScriptBlock("QuickLaunchJS", jsBlock);
 			}
 		}
 
