@@ -43,6 +43,7 @@ namespace Microsoft.SharePoint.WebPartPages
 		{
 			if (menu != null)
 			{
+				writer.RenderBeginTag(HtmlTextWriterTag.Div);
 				foreach (MenuItem item in menu.MenuItems)
 				{
 					writer.AddAttribute(HtmlTextWriterAttribute.Id, item.ID);
@@ -51,6 +52,7 @@ namespace Microsoft.SharePoint.WebPartPages
 					writer.WriteEncodedText(item.Caption);
 					writer.RenderEndTag();
 				}
+				writer.RenderEndTag();
 			}
 			base.Render(writer);
 		}
