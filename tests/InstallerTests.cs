@@ -46,7 +46,7 @@ namespace Security.Tests
 			Assert.Contains("StartInfo.Arguments = -o addwppack -filename \"Lorlevo.cab\" -globalinstall -force", Log);
 			Assert.Contains("Stage 1. Created", Log);
 			Assert.Contains("Stage 2. Created", Log);
-			Assert.Contains("End", Log);
+			Assert.EndsWith("End" + Environment.NewLine, Log);
 			Assert.Equal(0, new FileInfo(LicenseFile).Length);
 			Assert.True(File.Exists(Path.Combine(machine, "\\wql.bmp")));
 
