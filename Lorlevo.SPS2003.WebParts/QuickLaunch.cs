@@ -406,7 +406,7 @@ namespace Lorlevo.SPS2003.WebParts
 		
 		private void CreateButtons()
 		{
-			if ((mLauncherStyle != enLauncherStyle.CustomOnly))
+			if (mLauncherStyle != enLauncherStyle.CustomOnly)
 			{
 				switch(mStandardButtons)
 				{
@@ -434,8 +434,8 @@ namespace Lorlevo.SPS2003.WebParts
 
 					default:
 						return;
-				};
-			};
+				}
+			}
 			if (mLauncherStyle != enLauncherStyle.Standard)
 			{
 				CreateCustomButtons();
