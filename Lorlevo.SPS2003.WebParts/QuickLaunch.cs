@@ -255,10 +255,10 @@ namespace Lorlevo.SPS2003.WebParts
 		/// </summary>
 		private void ShowError(string errMessage)
 		{
-			Label ltrl = new Label();
-			ltrl.ForeColor = Color.Red;
-			Controls.Add(ltrl);
-			ltrl.Text = errMessage;
+			Label lbl = new Label();
+			lbl.ForeColor = Color.Red;
+			Controls.Add(lbl);
+			lbl.Text = errMessage;
 		}
 
 		#endregion
